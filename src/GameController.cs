@@ -286,7 +286,7 @@ public class GameController : MonoBehaviour
                     }
                     if (levelsAtOnce.x == 6 || levelsAtOnce.y == 6)
                     {
-                        LevelPlanes(level / 4f);
+                        LevelPlanes(level / 2f);
                     }
                 }
             }

@@ -89,7 +89,7 @@ public class PlayButton : MonoBehaviour
                 } else if (name == "watchAd") {
 		    		adsManager.GetComponent<AdsManager> ().ShowRewardedVideo();
 		    	} else if (name == "Buy") {
-		    		
+		    		purchaser.GetComponent<Purchaser>().BuyExtraLife();
 		    	} else if (name == "BuyBackMenu") {
 		    		gc.GetComponent<GameController>().RestartToMenu ();
 		    	} 

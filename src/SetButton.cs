@@ -17,8 +17,7 @@ public class SetButton : MonoBehaviour
     {
     	coll = GetComponent<Collider2D> ();
     	width = coll.bounds.size.x;
-    	// GetFloat returns 0 for a missing key, so the 0.5 default never survives Start.
-    	value = PlayerPrefs.GetFloat (key);
+    	value = PlayerPrefs.GetFloat (key, value);
     }
 
     // Update is called once per frame

@@ -1,0 +1,12 @@
+// Stand-in for Unity Analytics (UnityEngine.Analytics): a custom event is printed, not sent.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+	public static class Analytics
+	{
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) =>
+			Engine.Log("Analytics " + customEventName + ": " + string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value)));
+	}
+}
