@@ -43,10 +43,15 @@ public static class Program
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        GameObject named = words.Length == 2 && words[0] != "wait" ? GameObject.Find(words[1]) : null;
+        if (words.Length == 2 && words[0] != "wait" && named == null)
+        {
+            return "no active object named " + words[1];
+        }
         switch (words.FirstOrDefault())
         {
             case "touch":
-                Vector3 at = words.Length > 2 ? new Vector3(Number(1), Number(2)) : GameObject.Find(words[1]).transform.position;
+                Vector3 at = words.Length > 2 ? new Vector3(Number(1), Number(2)) : named.transform.position;
                 Input.mousePosition = Camera.main.WorldToScreenPoint(at);
                 Input.touching = true;
                 break;
@@ -57,7 +62,7 @@ public static class Program
                 Engine.Run(Number(1));
                 break;
             case "press":
-                Button button = GameObject.Find(words[1]).GetComponent<Button>();
+                Button button = named.GetComponent<Button>();
                 if (button.interactable)
                 {
                     button.onClick.Invoke();
