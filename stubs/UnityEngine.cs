@@ -108,7 +108,7 @@ namespace UnityEngine
 		internal static List<(GameObject target, float due)> doomed = new List<(GameObject, float)>();
 		internal static string activeScene = "", nextScene;
 		internal static float time, fixedTime;
-		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+		static List<(Collider2D, Collider2D)> touching = new List<(Collider2D, Collider2D)>();
 		static Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
 		public static void Reset()
@@ -203,14 +203,17 @@ namespace UnityEngine
 			foreach (Rigidbody2D body in objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Rigidbody2D>())
 				body.transform.position += (Vector3)body.velocity * Time.fixedDeltaTime;
 			List<Collider2D> colliders = objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
-			var now = new HashSet<(Collider2D, Collider2D)>();
+			var now = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 					if (colliders[i].Overlaps(colliders[j]))
 						now.Add((colliders[i], colliders[j]));
-			foreach (var (a, b) in now.Concat(touching.Where(p => !now.Contains(p))).ToList())
+			var was = new HashSet<(Collider2D, Collider2D)>(touching);
+			var still = new HashSet<(Collider2D, Collider2D)>(now);
+			// Lists, not sets, keep the messages in the same order on every run.
+			foreach (var (a, b) in now.Concat(touching.Where(p => !still.Contains(p))))
 			{
-				string message = !now.Contains((a, b)) ? "OnTriggerExit2D" : touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
+				string message = !still.Contains((a, b)) ? "OnTriggerExit2D" : was.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
 				foreach (Component c in a.gameObject.components.ToList())
 					Send(c, message, b);
 				foreach (Component c in b.gameObject.components.ToList())
