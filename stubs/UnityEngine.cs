@@ -141,6 +141,9 @@ namespace UnityEngine
 				Frame();
 		}
 
+		/// <summary>The components of every active scene object.</summary>
+		internal static IEnumerable<T> Active<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>();
+
 		static bool Live(Component c) => c.gameObject.activeSelf && !c.gameObject.destroyed;
 
 		static void Send(Component c, string message, object arg = null)
@@ -162,7 +165,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
 			time += Time.deltaTime;
-			List<Component> all = objects.Where(o => o.activeSelf).SelectMany(o => o.components).ToList();
+			List<Component> all = Active<Component>().ToList();
 			foreach (Component c in all.Where(c => !c.awoken))
 			{
 				c.awoken = true;
@@ -200,9 +203,9 @@ namespace UnityEngine
 		static void Step(List<Component> all)
 		{
 			SendAll(all, "FixedUpdate");
-			foreach (Rigidbody2D body in objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Rigidbody2D>())
+			foreach (Rigidbody2D body in Active<Rigidbody2D>())
 				body.transform.position += (Vector3)body.velocity * Time.fixedDeltaTime;
-			List<Collider2D> colliders = objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
+			List<Collider2D> colliders = Active<Collider2D>().Where(c => c.enabled).ToList();
 			var now = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
@@ -426,8 +429,7 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance) =>
-			Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Collider2D>()
-				.Where(c => c.enabled && c.Distance(origin) <= radius + distance).Select(c => new RaycastHit2D { collider = c }).ToArray();
+			Engine.Active<Collider2D>().Where(c => c.enabled && c.Distance(origin) <= radius + distance).Select(c => new RaycastHit2D { collider = c }).ToArray();
 	}
 
 	public class Camera : Behaviour

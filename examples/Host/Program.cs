@@ -43,8 +43,9 @@ public static class Program
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
-        GameObject named = words.Length == 2 && words[0] != "wait" ? GameObject.Find(words[1]) : null;
-        if (words.Length == 2 && words[0] != "wait" && named == null)
+        bool byName = words.Length == 2 && words[0] != "wait";
+        GameObject named = byName ? GameObject.Find(words[1]) : null;
+        if (byName && named == null)
         {
             return "no active object named " + words[1];
         }
