@@ -336,6 +336,11 @@ public class GameController : MonoBehaviour
         GetComponent<MusicController>().StartGameMusic();
         playingGame = true;
         levelRemainingTime = maxLevelTime;
+        // A new game starts like the first: no rest left over, and the per-level pattern state reset.
+        restingTime = 0;
+        pillarCooldown = 0;
+        bombSpawned = false;
+        turretDestroyed = false;
         // Clears the list without deleting objects; anything left over is no longer tracked by
         // ClearObjects.
         currentBulletObjects.Clear();
@@ -766,7 +771,7 @@ public class GameController : MonoBehaviour
     }
     /// <summary>
     /// Spawns two bombs once per level, each at least 3 units from the player; bombSpawned is
-    /// cleared when the next level is set up.
+    /// cleared when a game starts or the next level is set up.
     /// </summary>
     private void LevelBulletBomb (float diff)
     {

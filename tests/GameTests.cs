@@ -260,6 +260,8 @@ public class GameTests
         Assert.Contains(Menu, Do("touch 0 0", "wait 0.1"));
 
         Play();
+        gc.currentChallenge = 5;
+        Do("wait 0.1");
         Quiet();
         gc.points = 500;
         gc.playerHP = 0;
@@ -268,6 +270,10 @@ public class GameTests
         Assert.Equal(1, Logged("Play Games: score pointsBoard 500"));
         Assert.Equal(1, Logged("Analytics Player Death: Level=1, Points=500"));
         Assert.Contains("Score: 500", Find<Text>("TopScore").text);
+
+        Play();
+        gc.currentChallenge = 5;
+        Assert.Contains("objects=BulletBomb=2", Do("wait 0.1"));
     }
 
     [Fact]
