@@ -697,17 +697,17 @@ public class GameController : MonoBehaviour
         {
             // One or two random rows out of 0 to 4 are left open; duplicates can leave only one
             // gap, and row 5 is never opened.
-            int aux = UnityEngine.Random.Range(1, 3); //Pillars not to be spawned (lawful -> 6 pillars to spawn)
-            List<int> auxList = new List<int>();
-            for (int i = 0; i < aux; i++)
+            int gapCount = UnityEngine.Random.Range(1, 3); //Pillars not to be spawned (lawful -> 6 pillars to spawn)
+            List<int> gapRows = new List<int>();
+            for (int i = 0; i < gapCount; i++)
             {
-                auxList.Add(UnityEngine.Random.Range(0, 5));
+                gapRows.Add(UnityEngine.Random.Range(0, 5));
             }
             pillarBlock.transform.localScale = new Vector3(0.2f, upperBound.y / 3, 1);
             pillarBlock.GetComponent<PillarBlockMovement>().speed = new Vector3(-4.5f, 0, 0);
             for (int i = 0; i < 6; i++)
             {
-                if (!auxList.Contains(i))
+                if (!gapRows.Contains(i))
                 {
                     // Six rows centred at fractions 5/6, 3/6, 1/6 and negatives of upperBound.y,
                     // each one third of the screen half-height tall.
@@ -763,8 +763,8 @@ public class GameController : MonoBehaviour
                 speed = new Vector3(-UnityEngine.Random.Range(3, 6), UnityEngine.Random.Range(4, 8), 0);
             }
             fallingRock.transform.position = position;
-            float aux = UnityEngine.Random.Range(0.3f, 0.8f);
-            fallingRock.transform.localScale = new Vector3(aux, aux , 1);
+            float size = UnityEngine.Random.Range(0.3f, 0.8f);
+            fallingRock.transform.localScale = new Vector3(size, size , 1);
             fallingRock.GetComponent<FallingRockMovement>().speed = speed;
             Instantiate(fallingRock);
         }
