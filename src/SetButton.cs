@@ -46,7 +46,6 @@ public class SetButton : MonoBehaviour
     public void OnTriggerExit2D(Collider2D other)
     {
 		if (other.tag == "Player" && enabled) {
-			Vector3 playerPos = other.transform.position;
             PlayerPrefs.SetFloat (key, value);
             PlayerPrefs.Save ();
 		}
